@@ -64,6 +64,7 @@ public class carcamerascript : MonoBehaviour
 			
 			if(GUI.Button(Gameover1,string.Empty,mainmenuS))
 			{
+				Time.timeScale = 1.0f;
 				Application.LoadLevel("mainmenu");
 			}
 			else if(GUI.Button(Gameover2,string.Empty,restartS))
