@@ -53,5 +53,7 @@ static class Scene
 
 	public static string Box (string name) => GUI.drawn.Find (d => d.name == name)?.text.Trim ();
 
+	public static void Near (Vector3 expected, Vector3 actual) => Assert.True (Vector3.Distance (expected, actual) < 0.01f, "expected " + expected + ", was " + actual);
+
 	public static void Move (string tag, float x, float z) => Host.Command (System.FormattableString.Invariant ($"move {tag} {x} {z}"));
 }
