@@ -127,8 +127,6 @@ namespace UnityEngine
 		}
 
 		public bool Contains (Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
-
-		public override string ToString () => x + "," + y + " " + width + "x" + height;
 	}
 
 	public struct Ray
