@@ -203,10 +203,10 @@ public static class Host
 		car.wheelfr = Wheel (taxi, 0.8f, 1.2f);
 		car.wheelbl = Wheel (taxi, -0.8f, -1.2f);
 		car.wheelbr = Wheel (taxi, 0.8f, -1.2f);
-		car.fltransform = Make ("wheel", new Vector3 (-0.8f, 0, 1.2f), taxi);
-		car.frtransform = Make ("wheel", new Vector3 (0.8f, 0, 1.2f), taxi);
-		car.bltransform = Make ("wheel", new Vector3 (-0.8f, 0, -1.2f), taxi);
-		car.brtransform = Make ("wheel", new Vector3 (0.8f, 0, -1.2f), taxi);
+		car.fltransform = Make ("wheel", car.wheelfl.transform.localPosition, taxi);
+		car.frtransform = Make ("wheel", car.wheelfr.transform.localPosition, taxi);
+		car.bltransform = Make ("wheel", car.wheelbl.transform.localPosition, taxi);
+		car.brtransform = Make ("wheel", car.wheelbr.transform.localPosition, taxi);
 		car.brakelightleft = Make ("brakelight", new Vector3 (-0.6f, 0.3f, -2), taxi);
 		car.brakelightright = Make ("brakelight", new Vector3 (0.6f, 0.3f, -2), taxi);
 		car.headlights = Make ("headlights", new Vector3 (0, 0.3f, 2), taxi);
