@@ -41,7 +41,7 @@ public class AIcarscript : MonoBehaviour
 
 	void getpatch ()
 	{
-		// The result also contains pathgroup's own transform, not only its children.
+		// The result also contains pathgroup's own transform, not only its children; getsteer skips it.
 		Transform[]pathtransforms = pathgroup.gameObject.GetComponentsInChildren<Transform> ();
 		path = pathtransforms;
 	}
@@ -51,7 +51,7 @@ public class AIcarscript : MonoBehaviour
 	{
 		if (!deadlocksituation) {
 
-			if (path [currentpathobj] != gameObject.transform) {
+			if (path [currentpathobj] != pathgroup) {
 				Vector3 relativevector = new Vector3(); //Vector3 for calc relative between car & path obj  
 				// The waypoint's height is replaced by the car's, so only the horizontal offset
 				// counts.

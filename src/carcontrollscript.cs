@@ -72,6 +72,9 @@ public class carcontrollscript : MonoBehaviour
 	{
 		
 		i=0;
+		// Every slot starts at the start position, so a reset before the ring fills comes back here.
+		for(int k=0; k<lastknwonpos.Length; k++)
+			lastknwonpos[k] = transform.position;
 		rigidbody.centerOfMass =  cOfMass;
 		myforwardfriction = wheelbr.forwardFriction.stiffness;
 		mysidewayfriction = wheelbr.sidewaysFriction.stiffness;
@@ -133,9 +136,9 @@ public class carcontrollscript : MonoBehaviour
 			wheelbl.motorTorque = 0;
 		}
 		
-		// With Vertical not held, a light brake torque on the rear wheels slows the car like
-		// engine braking.
-		if(!Input.GetButton("Vertical"))
+		// With neither Vertical nor the touch accelerator held, a light brake torque on the rear
+		// wheels slows the car like engine braking.
+		if(!Input.GetButton("Vertical") && !TouchControlsKit.InputManager.GetButton("vertical"))
 		{
 			wheelbr.brakeTorque = deaccelerationspeed;
 			wheelbl.brakeTorque = deaccelerationspeed;
@@ -192,9 +195,9 @@ public class carcontrollscript : MonoBehaviour
 		// reset is pressed.
 		if(respawntime>5.0f || TouchControlsKit.InputManager.GetButtonDown("reset"))
 		{
-			// The slot read is 99 - i. For example, i 30 reads slot 69. The stored position is
-			// lifted 4 units and the car is set upright.
-			int bedugi = Mathf.Abs(i-99);
+			// The slot read is the oldest, i, about 2 s back (slot 0 when i is 100). The stored
+			// position is lifted 4 units and the car is set upright.
+			int bedugi = i % 100;
 			lastknwonpos[bedugi].y = lastknwonpos[bedugi].y+4.0f;
 			transform.position = lastknwonpos[bedugi];
 			transform.rotation = Quaternion.identity;

@@ -111,9 +111,10 @@ public class destination1 : MonoBehaviour {
 	
 	void OnTriggerExit(Collider col)
 	{
-		droptimer =false;
-		droptime = 2.0f;
-		
+		if(col.gameObject.tag =="taxi"){
+			droptimer =false;
+			droptime = 2.0f;
+		}
 	}
 	
 	void Update()

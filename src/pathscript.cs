@@ -29,7 +29,8 @@ public class pathscript : MonoBehaviour
 				// first.
 				if (i > 0) {
 					pos2 = path [i - 1].position; //store position of previous 
-					Gizmos.DrawLine (pos2, pos1);  //Draw a ray between them
+					if (path [i - 1] != gameObject.transform)
+						Gizmos.DrawLine (pos2, pos1);  //Draw a ray between them
 					Gizmos.DrawWireSphere (pos1, 0.1f);  //draw a sphere to show node
 				} 
 			}

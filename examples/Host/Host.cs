@@ -247,7 +247,7 @@ public static class Host
 
 		GameObject path = Make ("path", new Vector3 (0, 0, -60));
 		path.AddComponent<pathscript> ();
-		foreach (Vector3 node in new[] { new Vector3 (-20, 0, 0), new Vector3 (20, 0, 0), new Vector3 (20, 0, -30), new Vector3 (-20, 0, -30) })
+		foreach (Vector3 node in new[] { new Vector3 (-20, 0, 5), new Vector3 (20, 0, 0), new Vector3 (20, 0, -30), new Vector3 (-20, 0, -30) })
 			Make ("node", node, path);
 		GameObject streetcar = Sphere (Make ("streetcar", new Vector3 (-20, 0.5f, -60), null, "streetcar"), 1.5f);
 		streetcar.AddComponent<Rigidbody> ();

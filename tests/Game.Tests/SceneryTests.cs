@@ -23,16 +23,18 @@ public class SceneryTests
 		Scene.Level ("AI");
 		AIcarscript ai = Scene.Find<AIcarscript> ();
 		Host.Frames (1);
-		// The first node is the path group itself, straight to the car's right.
-		Assert.Equal (60f, ai.wheelfl.steerAngle, 3);
-		Assert.Equal (100f, ai.wheelbl.motorTorque);
-		Scene.Move ("streetcar", -0.5f, -60);
-		Host.Frames (1);
+		// The path group itself is skipped, on the way round as at the start.
 		Assert.Equal (1, ai.currentpathobj);
+		Assert.Equal (100f, ai.wheelbl.motorTorque);
+		Scene.Move ("streetcar", -24, -58);
+		Host.Frames (1);
+		Assert.Equal (48f, ai.wheelfl.steerAngle, 3);
 		ai.currentpathobj = 4;
 		Scene.Move ("streetcar", -20, -89.5f);
 		Host.Frames (1);
 		Assert.Equal (0, ai.currentpathobj);
+		Host.Frames (1);
+		Assert.Equal (1, ai.currentpathobj);
 		ai.wheelbr.rpm = 1000;
 		Host.Frames (1);
 		Assert.Equal (0f, ai.wheelbl.motorTorque);
@@ -72,11 +74,11 @@ public class SceneryTests
 	{
 		Scene.Level ("AI");
 		Host.Frames (1);
-		Assert.Equal (4, Gizmos.lines.Count);
+		Assert.Equal (3, Gizmos.lines.Count);
 		Assert.Equal (4, Gizmos.spheres.Count);
 		Assert.All (Gizmos.lines, line => Assert.Equal (Color.yellow, line.color));
-		Scene.Near (new Vector3 (20, 0, -60), Gizmos.lines[1].to);
-		Assert.Equal (Gizmos.lines[1].to, Gizmos.spheres[1].center);
+		Scene.Near (new Vector3 (20, 0, -60), Gizmos.lines[0].to);
+		Assert.Equal (Gizmos.lines[0].to, Gizmos.spheres[1].center);
 	}
 
 	[Fact]

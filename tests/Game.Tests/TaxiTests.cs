@@ -31,7 +31,7 @@ public class TaxiTests
 		Assert.Equal (12f, Taxi ().wheelbr.motorTorque, 3);
 		Assert.Equal (12f, Taxi ().wheelbl.motorTorque, 3);
 		Assert.Equal (1f, Taxi ().wheelfl.steerAngle, 2);
-		Assert.Equal (10f, Taxi ().wheelbl.brakeTorque);
+		Assert.Equal (0f, Taxi ().wheelbl.brakeTorque);
 		Assert.False (Taxi ().brakelightleft.activeSelf);
 		Taxi ().rigidbody.velocity = new Vector3 (0, 0, 25);
 		Host.Command ("key Vertical");
@@ -43,7 +43,9 @@ public class TaxiTests
 		Assert.True (Taxi ().brakelightleft.activeSelf && Taxi ().brakelightright.activeSelf);
 		Assert.True (Taxi ().headlights.activeSelf);
 		Host.Command ("release");
-		Host.Frames (1);
+		Host.Command ("lift");
+		Host.Frames (2);
+		Assert.Equal (10f, Taxi ().wheelbl.brakeTorque);
 		Host.Command ("key h");
 		Host.Frames (1);
 		Assert.False (Taxi ().headlights.activeSelf);
@@ -119,11 +121,18 @@ public class TaxiTests
 		taxi = Scene.Tagged ("taxi").transform;
 		Scene.Seconds (2.4f);
 		Scene.Move ("taxi", 5, 5);
+		Scene.Seconds (1);
 		taxi.rotation = Quaternion.Euler (0, 90, 30);
 		Scene.Touch (0, 0);
 		Host.Frames (1);
 		Scene.Near (back, taxi.position);
 		Scene.Near (Vector3.zero, taxi.eulerAngles);
+		Scene.Level ("AI");
+		taxi = Scene.Tagged ("taxi").transform;
+		Scene.Seconds (0.2f);
+		Scene.Touch (0, 0);
+		Host.Frames (1);
+		Scene.Near (back, taxi.position);
 	}
 
 	[Fact]
