@@ -64,8 +64,6 @@ namespace UnityEngine
 
 		public T GetComponent<T> () where T : class => components.Find (c => c is T) as T;
 
-		public Component GetComponent (Type type) => components.Find (type.IsInstanceOfType);
-
 		// This object first, then its active children depth first.
 		public T[] GetComponentsInChildren<T> () where T : class
 		{
@@ -86,9 +84,6 @@ namespace UnityEngine
 		}
 
 		public T AddComponent<T> () where T : Component, new () => (T)Add (new T ());
-
-		// Engine classes by name, as in AddComponent ("MeshFilter").
-		public Component AddComponent (string className) => Add ((Component)Activator.CreateInstance (typeof (GameObject).Assembly.GetType ("UnityEngine." + className)));
 
 		Component Add (Component component)
 		{
@@ -158,7 +153,6 @@ namespace UnityEngine
 		public ParticleEmitter particleEmitter => gameObject.particleEmitter;
 
 		public T GetComponent<T> () where T : class => gameObject.GetComponent<T> ();
-		public Component GetComponent (Type type) => gameObject.GetComponent (type);
 		public T[] GetComponentsInChildren<T> () where T : class => gameObject.GetComponentsInChildren<T> ();
 
 		internal Component Copy () => (Component)MemberwiseClone ();
