@@ -35,15 +35,14 @@ public class AIcarscript : MonoBehaviour
 	void Start ()
 	{
 		gameObject.rigidbody.centerOfMass = CenterOfMass;
-		getpatch ();//Grab the patch objects and their transforms and save them in the arrray
+		getpath ();//Grab the path objects and their transforms and save them in the array
 	}
 	//end Start
 
-	void getpatch ()
+	void getpath ()
 	{
 		// The result also contains pathgroup's own transform, not only its children; getsteer skips it.
-		Transform[]pathtransforms = pathgroup.gameObject.GetComponentsInChildren<Transform> ();
-		path = pathtransforms;
+		path = pathgroup.gameObject.GetComponentsInChildren<Transform> ();
 	}
 	//end getpath
 
@@ -52,10 +51,9 @@ public class AIcarscript : MonoBehaviour
 		if (!deadlocksituation) {
 
 			if (path [currentpathobj] != pathgroup) {
-				Vector3 relativevector = new Vector3(); //Vector3 for calc relative between car & path obj  
 				// The waypoint's height is replaced by the car's, so only the horizontal offset
 				// counts.
-				relativevector = transform.InverseTransformPoint (new Vector3 (path [currentpathobj].position.x, transform.position.y, path [currentpathobj].position.z));         
+				Vector3 relativevector = transform.InverseTransformPoint (new Vector3 (path [currentpathobj].position.x, transform.position.y, path [currentpathobj].position.z));         
 				// Scales maxsteer by the sideways share of the offset; a target at local (3, 0, 4)
 				// gives 60 * 3 / 5 = 36 degrees.
 				float newsteer = maxsteer * (relativevector.x / relativevector.magnitude);        
@@ -103,8 +101,7 @@ public class AIcarscript : MonoBehaviour
 	{      
 		if (!deadlocksituation) {
 			detectcount = 0;
-			Vector3 posst = new Vector3();    //for raycast start pt
-			posst = transform.position;       //get the position of self
+			Vector3 posst = transform.position;       //raycast start pt: the position of self
 			// World height 1, not an offset from the car.
 			posst.y = 1;                      //make it 1+ to not touch the ground
 			posst += transform.forward * frontsensorstartpoint; //update the postin of the player acc

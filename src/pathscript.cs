@@ -16,19 +16,15 @@ public class pathscript : MonoBehaviour
 		Gizmos.color = raycolor;
 		// Rebuilt on every draw so added or moved nodes show at once; the result includes this
 		// object, which is skipped.
-		Transform[]pathtransforms = gameObject.GetComponentsInChildren<Transform> ();
-		path = pathtransforms;
+		path = gameObject.GetComponentsInChildren<Transform> ();
 
 		for (int i=0; i<path.Length; i++) {
 			if (path [i] != gameObject.transform) {
-				Vector3 pos1 = new Vector3();
-				Vector3 pos2 = new Vector3();
-				
-				pos1 = path [i].position;     //store position of first node
+				Vector3 pos1 = path [i].position;     //store position of first node
 				// Each node links back to the previous entry; nothing joins the last node to the
 				// first.
 				if (i > 0) {
-					pos2 = path [i - 1].position; //store position of previous 
+					Vector3 pos2 = path [i - 1].position; //store position of previous 
 					if (path [i - 1] != gameObject.transform)
 						Gizmos.DrawLine (pos2, pos1);  //Draw a ray between them
 					Gizmos.DrawWireSphere (pos1, 0.1f);  //draw a sphere to show node
