@@ -148,10 +148,7 @@ public class carcamerascript : MonoBehaviour
 		
 		Quaternion currentrotation = Quaternion.Euler(0, currentrotationangle, 0);
 		
-		Vector3 poschanger;
-		poschanger = new Vector3();
-		
-		poschanger=car.gameObject.transform.position;
+		Vector3 poschanger=car.gameObject.transform.position;
 		poschanger.y = currentheight;
 		this.gameObject.transform.position = poschanger;
 		
@@ -176,10 +173,10 @@ public class carcamerascript : MonoBehaviour
 			rotaionvector = car.transform.eulerAngles;
 		}
 		
-		float accelation = car.gameObject.rigidbody.velocity.magnitude;
+		float speed = car.gameObject.rigidbody.velocity.magnitude;
 		// Field of view widens with speed. For example, at speed 20, ratio 0.7 and a 0.02 s fixed
 		// step, it is 80 + 0.28.
-		camera.fieldOfView = defaultfov + accelation*zoomratio*Time.deltaTime;
+		camera.fieldOfView = defaultfov + speed*zoomratio*Time.deltaTime;
 		
 		if(money<0)
 		{

@@ -164,8 +164,8 @@ public class carcontrollscript : MonoBehaviour
 		// Steering fades from the low-speed angle to the high-speed angle as speed nears
 		// loweststeeratspeed; Lerp clamps above that. For example, speed 25 of 50 gives 0.55,
 		// doubled to 1.1 × axis.
-		float values = gameObject.rigidbody.velocity.magnitude / loweststeeratspeed;
-		float steeringangle = Mathf.Lerp(lowspeedsteearandgle, highspeedsteearandgle, values);
+		float speedratio = gameObject.rigidbody.velocity.magnitude / loweststeeratspeed;
+		float steeringangle = Mathf.Lerp(lowspeedsteearandgle, highspeedsteearandgle, speedratio);
 		
 		steeringangle = steeringangle * 2.0f * TouchControlsKit.InputManager.GetAxis("steeringWheel", "Horizontal");
 		
@@ -183,7 +183,7 @@ public class carcontrollscript : MonoBehaviour
 	{	if(stopfinding ==false){
 		// This is a 100-slot ring of positions, written every frame unless the car is stuck. When
 		// i reaches 100, it wraps to 0 on that frame without recording.
-		if(i<=99){
+		if(i<lastknwonpos.Length){
 			lastknwonpos[i] = transform.position;
 			i++;
 		}
@@ -197,9 +197,9 @@ public class carcontrollscript : MonoBehaviour
 		{
 			// The slot read is the oldest, i, about 2 s back (slot 0 when i is 100). The stored
 			// position is lifted 4 units and the car is set upright.
-			int bedugi = i % 100;
-			lastknwonpos[bedugi].y = lastknwonpos[bedugi].y+4.0f;
-			transform.position = lastknwonpos[bedugi];
+			int oldest = i % lastknwonpos.Length;
+			lastknwonpos[oldest].y = lastknwonpos[oldest].y+4.0f;
+			transform.position = lastknwonpos[oldest];
 			transform.rotation = Quaternion.identity;
 			
 			respawntime=0f;
@@ -406,32 +406,30 @@ public class carcontrollscript : MonoBehaviour
 		
 		
 		RaycastHit hit;
-		hit = new RaycastHit();
 		Vector3 wheelpos;
-		wheelpos = new Vector3();
 		
 		// A ray is cast down radius + suspensionDistance. On a hit, the wheel centre sits one
 		// radius above the ground; otherwise it hangs at full extension.
 		if(Physics.Raycast(wheelfl.transform.position, -wheelfl.transform.up, out hit, (wheelfl.radius + wheelfl.suspensionDistance)))
-			wheelpos = hit.point + wheelfl.transform.up * wheelfl.radius*1f;
+			wheelpos = hit.point + wheelfl.transform.up * wheelfl.radius;
 		else
 			wheelpos = wheelfl.transform.position - wheelfl.transform.up * wheelfl.suspensionDistance;
 		fltransform.transform.position = wheelpos;
 		
 		if(Physics.Raycast(wheelfr.transform.position, -wheelfr.transform.up, out hit, (wheelfr.radius + wheelfr.suspensionDistance)))
-			wheelpos = hit.point + wheelfr.transform.up * wheelfr.radius*1f;
+			wheelpos = hit.point + wheelfr.transform.up * wheelfr.radius;
 		else
 			wheelpos = wheelfr.transform.position - wheelfr.transform.up * (wheelfr.suspensionDistance);
 		frtransform.transform.position = wheelpos;
 		
 		if(Physics.Raycast(wheelbl.transform.position, -wheelbl.transform.up, out hit, (wheelbl.radius + wheelbl.suspensionDistance)))
-			wheelpos = hit.point + wheelbl.transform.up * wheelbl.radius*1f;
+			wheelpos = hit.point + wheelbl.transform.up * wheelbl.radius;
 		else
 			wheelpos = wheelbl.transform.position - wheelbl.transform.up * wheelbl.suspensionDistance;
 		bltransform.transform.position = wheelpos;
 		
 		if(Physics.Raycast(wheelbr.transform.position, -wheelbr.transform.up, out hit, (wheelbr.radius + wheelbr.suspensionDistance)))
-			wheelpos = hit.point + wheelbr.transform.up * wheelbr.radius*1f;
+			wheelpos = hit.point + wheelbr.transform.up * wheelbr.radius;
 		else
 			wheelpos = wheelbr.transform.position - wheelbr.transform.up * wheelbr.suspensionDistance;
 		brtransform.transform.position = wheelpos;
