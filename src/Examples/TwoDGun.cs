@@ -10,12 +10,9 @@ namespace Examples
 	{
 
 		public float speed = 20f;
-		public Rigidbody2D rocket;
-		//									// Prefab of the rocket.
-		private TwoDPlayerControl playerCtrl;
-		//								// Reference to the PlayerControl script.
-		private Animator anim;
-		// Reference to the Animator component.
+		public Rigidbody2D rocket;				// Prefab of the rocket.
+		private TwoDPlayerControl playerCtrl;	// Reference to the PlayerControl script.
+		private Animator anim;					// Reference to the Animator component.
 
 
 		private void Awake ()

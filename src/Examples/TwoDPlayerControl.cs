@@ -8,8 +8,7 @@ namespace Examples
 	/// </summary>
 	public class TwoDPlayerControl : MonoBehaviour
 	{
-		public bool facingRight = true;
-		// For determining which way the player is currently facing.
+		public bool facingRight = true;	// For determining which way the player is currently facing.
 
 
 		private void Update ()
